@@ -56,8 +56,8 @@ namespace eWS2300
 			}
 		}
 
-		// MainWnd indexes dataTable.Rows by the grid's row in the view sorted by date, so each
-		// record goes after the last row of an earlier or equal date.
+		// Keeps the table in the grid's date order: each record goes after the last row of an
+		// earlier or equal date.
 		private static void insert(DataTable dataTable, object[] values)
 		{
 			DataRow row = dataTable.NewRow();

@@ -8,7 +8,7 @@ namespace eWS2300
 	// Writes the records table to history.dat or to the drag file
 	public static class CWriter
 	{
-		// Every row in order, then info's bytes so that saving keeps them
+		// Every row in date order, then info's bytes so that saving keeps them
 		public static bool write(string fileName, DataTable table, CRecord.info info, BackgroundWorker worker)
 		{
 			return save(fileName, table, null, info.data, worker);
@@ -20,7 +20,8 @@ namespace eWS2300
 			save(fileName, dataTable, selection, new byte[0], null);
 		}
 
-		// A null selection takes every row; a null worker reports nothing
+		// Rows go in the grid's order, sorted by date, which the selection's indices follow. A
+		// null selection takes every row; a null worker reports nothing
 		private static bool save(string fileName, DataTable table, bool[] selection, byte[] extra, BackgroundWorker worker)
 		{
 			try
@@ -31,7 +32,7 @@ namespace eWS2300
 					{
 						if (selection == null || selection[i])
 						{
-							CRecord.write(writer, table.Rows[i]);
+							CRecord.write(writer, table.DefaultView[i].Row);
 						}
 
 						if (worker != null && i % 500 == 0)

@@ -24,6 +24,11 @@ namespace eWS2300
 
 		// Use to pass parameters to the writeSelectionWorker
 		private object[] param = new object[2];
+		// Whether changes were waiting to be saved when the selection's save began
+		private bool saveWasEnabled = false;
+
+		// Set while this grid's own drag runs, so that a drop back onto it can be refused
+		private bool dragging = false;
 
 		public MainWnd()
 		{
@@ -179,6 +184,12 @@ namespace eWS2300
 				MessageBox.Show("Do you want save your changes ?", appName, MessageBoxButtons.YesNo) == DialogResult.Yes)
 			{
 				saveFile();
+				// The callers close the window or read another file next, so the save must end
+				// first.
+				while (writeWorker.IsBusy)
+				{
+					Application.DoEvents();
+				}
 			}
 		}
 
@@ -219,6 +230,7 @@ namespace eWS2300
 		{
 			if (saveFileDialog.ShowDialog() == DialogResult.OK)
 			{
+				saveWasEnabled = save.Enabled;
 				save.Enabled = false;
 				open.Enabled = false;
 				saveSelectionAs.Enabled = false;                
@@ -248,7 +260,7 @@ namespace eWS2300
 		private void recordsGrid_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
 		{
 			// save the old value of cell for changing process (see recordsGrid_CellEndEdit)
-			this.oldValue = dataTable.Rows[e.RowIndex][e.ColumnIndex];
+			this.oldValue = dataTable.DefaultView[e.RowIndex].Row[e.ColumnIndex];
 
 			// Rain column only or aux column
 			if (e.ColumnIndex == 5)
@@ -277,15 +289,15 @@ namespace eWS2300
 			if (e.ColumnIndex == 5)	// Rain column
 			{
 				// To keep absolute rainfall according to modifications
-				float diff = (float)dataTable.Rows[e.RowIndex][e.ColumnIndex] - (float)oldValue;
+				float diff = (float)dataTable.DefaultView[e.RowIndex].Row[e.ColumnIndex] - (float)oldValue;
 
 				// if new cell value is lower than previous, restore old value
-				if(e.RowIndex >= 1 && (float)dataTable.Rows[e.RowIndex][e.ColumnIndex] < (float)dataTable.Rows[e.RowIndex-1][e.ColumnIndex])
+				if(e.RowIndex >= 1 && (float)dataTable.DefaultView[e.RowIndex].Row[e.ColumnIndex] < (float)dataTable.DefaultView[e.RowIndex-1].Row[e.ColumnIndex])
 				{
 					// Only the previous row is compared, and row 0 accepts any value. The early
 					// return skips both the propagation and enabling Save.
 					MessageBox.Show("The value is less than the previous record. You can't do that !", appName, MessageBoxButtons.OK);
-					dataTable.Rows[e.RowIndex][e.ColumnIndex] = (float)oldValue;
+					dataTable.DefaultView[e.RowIndex].Row[e.ColumnIndex] = (float)oldValue;
 					return;
 				}
 
@@ -296,13 +308,13 @@ namespace eWS2300
 					// rainfall between rows stays unchanged. For example, with 12.500 edited to
 					// 13.000 (diff 0.5), a later 14.200 becomes 14.700. Rounding to 3 decimals
 					// matches the "0.000" display format and keeps float drift from piling up.
-					dataTable.Rows[i][e.ColumnIndex] = (float)Math.Round((float)dataTable.Rows[i][e.ColumnIndex] + diff, 3);
+					dataTable.DefaultView[i].Row[e.ColumnIndex] = (float)Math.Round((float)dataTable.DefaultView[i].Row[e.ColumnIndex] + diff, 3);
 				}
 			}
 			else // aux columns, not the rain column
 			{
 				// if cell is finished to be edited, and changes detected
-				if (!object.Equals(oldValue, dataTable.Rows[e.RowIndex][e.ColumnIndex]))
+				if (!object.Equals(oldValue, dataTable.DefaultView[e.RowIndex].Row[e.ColumnIndex]))
 				{
 					// change selected cell, row per row
 					for (int i = 0; i < cellRowSelection.Length; i++)
@@ -356,6 +368,9 @@ namespace eWS2300
 					break; // aux cells selection
 				default:
 					recordsGrid.MultiSelect = true;
+					// A row header press may have left whole-row selection on, which would make
+					// SelectedCells hold every column of the row.
+					recordsGrid.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
 					dragBoxFromMouseDown = Rectangle.Empty;
 					break;
 			}
@@ -382,7 +397,9 @@ namespace eWS2300
 				CWriter.serialize(fileBackup, dataTable, selection);
 
 				// Run data dragging
+				dragging = true;
 				DragDropEffects dropEffects = recordsGrid.DoDragDrop(fileBackup, DragDropEffects.Move);
+				dragging = false;
 				// The originals are removed only when the drop target reports Move. A cancelled
 				// drag leaves the table as it was.
 				if (dropEffects == DragDropEffects.Move)
@@ -397,7 +414,9 @@ namespace eWS2300
 		// Dragging
 		private void recordsGrid_DragOver(object sender, DragEventArgs e)
 		{
-			e.Effect = DragDropEffects.Move;
+			// Dropped back onto their own grid, the rows would be added and removed by two
+			// workers at once on dataTable.
+			e.Effect = dragging ? DragDropEffects.None : DragDropEffects.Move;
 		}
 
 		// Dragging
@@ -417,12 +436,12 @@ namespace eWS2300
 		private void createRecord_Click(object sender, EventArgs e)
 		{
 			DataRow newRow = dataTable.NewRow();
-			// The new record copies the last row of the table, so the cumulative rain does not
-			// jump. Only the date is new.
+			// The new record copies the latest record, so the cumulative rain does not jump.
+			// Only the date is new.
 			newRow[1] = System.DateTime.Now;// new date
 			if (dataTable.Rows.Count != 0)
 			{
-				DataRow prevRow = dataTable.Rows[dataTable.Rows.Count - 1];// Get the old record
+				DataRow prevRow = dataTable.DefaultView[dataTable.Rows.Count - 1].Row;// Get the old record
 				newRow[0] = prevRow[0];
 				newRow[2] = prevRow[2];
 				newRow[5] = prevRow[5];
@@ -571,7 +590,7 @@ namespace eWS2300
 			{
 				if (selection[i])
 				{
-					selectionTable.Rows.Add(dataTable.Rows[i].ItemArray);
+					selectionTable.Rows.Add(dataTable.DefaultView[i].Row.ItemArray);
 				}
 
 				// Progress and cancellation are checked only every 500 rows.
@@ -600,8 +619,8 @@ namespace eWS2300
 				MessageBox.Show("Unable to save the file.", appName, MessageBoxButtons.OK);
 			}
 
-			// All buttons come back whatever the result.
-			save.Enabled = true;
+			// The buttons come back whatever the result, Save as it was before.
+			save.Enabled = saveWasEnabled;
 			open.Enabled = true;
 			saveSelectionAs.Enabled = true;
             createRecord.Enabled = true;
@@ -633,14 +652,14 @@ namespace eWS2300
 
 			int nRowsCount = dataTable.Rows.Count;
 			worker.ReportProgress(0);
-			// Walk backwards so that RemoveAt does not shift the indices of rows still to be
+			// Walk backwards so that Remove does not shift the indices of rows still to be
 			// checked. The selection indices come from the grid rows captured when the drag
 			// started.
 			for (int i = nRowsCount - 1; i >= 0; i--)
 			{
 				if (selection[i])
 				{
-					dataTable.Rows.RemoveAt(i);
+					dataTable.Rows.Remove(dataTable.DefaultView[i].Row);
 				}
 
 				if (i % 500 == 0)
@@ -676,8 +695,9 @@ namespace eWS2300
 
 		private void MainWnd_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			// While any worker is busy, cancellation is only requested, the save prompt is
-			// skipped, and closing is not cancelled.
+			// While any worker is busy, the save prompt is skipped. A read, add or remove is only
+			// asked to cancel, but a write is waited for: stopped halfway, it would cut the file
+			// short.
 			bool bPromptToSave = true;
 
 			// Cancel current process if any
@@ -688,12 +708,18 @@ namespace eWS2300
 			}
 			if (writeWorker.IsBusy)
 			{
-				writeWorker.CancelAsync();
+				while (writeWorker.IsBusy)
+				{
+					Application.DoEvents();
+				}
 				bPromptToSave = false;
 			}
 			if (writeSelectionWorker.IsBusy)
 			{
-				writeSelectionWorker.CancelAsync();
+				while (writeSelectionWorker.IsBusy)
+				{
+					Application.DoEvents();
+				}
 				bPromptToSave = false;
 			}
 			if (addWorker.IsBusy)

@@ -113,10 +113,12 @@ namespace eWS2300.Tests
 		[Fact]
 		public void saveSelectionAs_writesOnlyTheSelectedRecords()
 		{
-			string file = history(new[] { 1, 2, 3 }, new byte[] { 9, 9 });
+			string file = history(new[] { 2, 3 }, new byte[] { 9, 9 });
 			string target = Path.Combine(dir, "selection.dat");
 			using (CWindow w = open(file))
 			{
+				// Added out of date order, day 1 is the grid's first row
+				w.table.Rows.Add(values(1));
 				w.run("writeSelectionWorker", new object[] { new[] { true, false, true }, target });
 			}
 
@@ -127,9 +129,11 @@ namespace eWS2300.Tests
 		public void drag_movesTheSelectedRecordsIntoAnotherWindowInDateOrder()
 		{
 			string dragFile = Path.Combine(dir, "eWS2300.tmp");
-			using (CWindow from = open(history(new[] { 1, 3, 5 }, new byte[0])))
+			using (CWindow from = open(history(new[] { 3, 5 }, new byte[0])))
 			using (CWindow to = open(history(new[] { 2, 4 }, new byte[0])))
 			{
+				// Added out of date order, day 1 is the grid's first row
+				from.table.Rows.Add(values(1));
 				bool[] moved = new[] { true, false, true };
 				// as recordsGrid_MouseMove, then recordsGrid_DragDrop and a Move result
 				CWriter.serialize(dragFile, from.table, moved);
@@ -142,6 +146,25 @@ namespace eWS2300.Tests
 				assertDays(from, 3);
 				Assert.True(to.button("save").Enabled);
 			}
+		}
+
+		[Fact]
+		public void closing_letsTheSaveEndFirst()
+		{
+			// Enough records that a write takes a while
+			byte[] record = File.ReadAllBytes(history(new[] { 1 }, new byte[0]));
+			string file = Path.Combine(dir, "big.dat");
+			File.WriteAllBytes(file, Enumerable.Repeat(record, 20000).SelectMany(b => b).ToArray());
+			using (CWindow w = open(file))
+			{
+				w.edit(6, 1, "30");
+				w.button("save").PerformClick();
+				w.wnd.Close();
+			}
+
+			byte[] saved = File.ReadAllBytes(file);
+			Assert.Equal(20000 * 40, saved.Length);
+			Assert.Equal(30f, BitConverter.ToSingle(saved, 40 + 28));
 		}
 
 		[Fact]

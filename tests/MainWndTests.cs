@@ -35,14 +35,16 @@ namespace eWS2300.Tests
 
 				object[] values = { (UInt32)7, t.Rows[0][1], 1001f, 3.5f, (UInt32)4, 12.5f, 21f, 9.5f, (UInt16)40, (UInt16)80 };
 				t.Rows[0].ItemArray = values;
+				// Added out of date order, the last row of the table is not the latest record
+				addRows(t, 0f);
 				w.button("createRecord").PerformClick();
-				Assert.Equal(2, t.Rows.Count);
-				Assert.True((DateTime)t.Rows[1][1] >= (DateTime)values[1]);
+				Assert.Equal(3, t.Rows.Count);
+				Assert.True((DateTime)t.Rows[2][1] >= (DateTime)values[1]);
 				for (int c = 0; c < 10; c++)
 				{
 					if (c != 1)
 					{
-						Assert.Equal(values[c], t.Rows[1][c]);
+						Assert.Equal(values[c], t.Rows[2][c]);
 					}
 				}
 				Assert.True(w.button("save").Enabled);
@@ -64,15 +66,21 @@ namespace eWS2300.Tests
 				int shown = w.closingMessageBoxes(() => w.edit(5, 2, "2"));
 				Assert.Equal(1, shown);
 				Assert.Equal(new[] { 1.1f, 2.3f, 3.4f, 4.5f }, rains(t));
+
+				// A row added out of date order: the edit and the shift follow the grid's date order
+				t.Rows.Add((UInt32)1, new DateTime(2019, 12, 31), 1000f, 2f, (UInt32)3, 0.5f, 20f, 10f, (UInt16)50, (UInt16)60);
+				w.edit(5, 2, "2.5");
+				Assert.Equal(new[] { 0.5f, 1.1f, 2.5f, 3.6f, 4.7f }, rains(t));
 			}
 		}
 
+		// In the grid's date order
 		private static float[] rains(DataTable t)
 		{
 			float[] values = new float[t.Rows.Count];
 			for (int i = 0; i < values.Length; i++)
 			{
-				values[i] = (float)t.Rows[i][5];
+				values[i] = (float)t.DefaultView[i].Row[5];
 			}
 			return values;
 		}
@@ -92,7 +100,22 @@ namespace eWS2300.Tests
 				Assert.Equal(1000f, t.Rows[1][2]);
 				Assert.Equal(990.5f, t.Rows[2][2]);
 				Assert.True(w.button("save").Enabled);
+
+				// After a press on a row header, a press on a cell edits that cell's column alone
+				press(w.grid, w.grid.RowHeadersWidth / 2, w.grid.GetRowDisplayRectangle(1, true));
+				press(w.grid, 0, w.grid.GetCellDisplayRectangle(3, 0, true));
+				w.edit(3, 0, "7.5");
+				Assert.Equal(new object[] { (UInt32)1, 990.5f, 7.5f }, new[] { t.Rows[0][0], t.Rows[0][2], t.Rows[0][3] });
+				Assert.Equal(2f, t.Rows[1][3]);
 			}
+		}
+
+		// A mouse press and release at x in rectangle r, or at its centre for x = 0
+		private static void press(DataGridView grid, int x, System.Drawing.Rectangle r)
+		{
+			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x != 0 ? x : r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+			gridMethod("OnMouseDown").Invoke(grid, new object[] { e });
+			gridMethod("OnMouseUp").Invoke(grid, new object[] { e });
 		}
 
 		private static MethodInfo gridMethod(string name)

@@ -35,13 +35,10 @@ namespace eWS2300
 							CRecord.write(writer, table.DefaultView[i].Row);
 						}
 
+						// Not cancelled: a write stopped halfway would cut the file short
 						if (worker != null && i % 500 == 0)
 						{
 							worker.ReportProgress((Int32)((float)(100 * i) / table.Rows.Count));
-							if (worker.CancellationPending)
-							{
-								return false;
-							}
 						}
 					}
 					writer.Write(extra);

@@ -35,9 +35,7 @@ namespace eWS2300
 			InitializeComponent();
 
 			this.recordsGrid.Name = "recordsGrid";
-			this.recordsGrid.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom)
-				| AnchorStyles.Left)
-				| AnchorStyles.Right)));
+			this.recordsGrid.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.recordsGrid.BorderStyle = BorderStyle.Fixed3D;
 			this.recordsGrid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			this.recordsGrid.ShowEditingIcon = false;
@@ -584,7 +582,7 @@ namespace eWS2300
 
 			object[] param = (object[])e.Argument;
 			bool[] selection = (bool[])param[0];
-			string fileName = (string)param[1];
+			string selectionFileName = (string)param[1];
 			worker.ReportProgress(0);
 			for (int i = 0; i < dataTable.Rows.Count; i++)
 			{
@@ -608,7 +606,7 @@ namespace eWS2300
 			worker.ReportProgress(100);
 
 			// The selection file gets an empty info, not the one read from the opened file.
-			e.Result = CWriter.write(fileName, selectionTable, new CRecord.info(), worker); // no extra info to write (price, currency)
+			e.Result = CWriter.write(selectionFileName, selectionTable, new CRecord.info(), worker); // no extra info to write (price, currency)
 			worker.ReportProgress(100);
 		}
 
@@ -629,10 +627,10 @@ namespace eWS2300
 		private void addWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
 			BackgroundWorker worker = sender as BackgroundWorker;
-			string fileName = (string)e.Argument;
+			string fileBackup = (string)e.Argument;
 
 			worker.ReportProgress(0);
-			CReader.deserialize(fileName, dataTable, worker);
+			CReader.deserialize(fileBackup, dataTable, worker);
 			worker.ReportProgress(100);
 		}
 

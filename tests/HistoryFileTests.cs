@@ -98,8 +98,8 @@ namespace eWS2300.Tests
 				Assert.False(w.button("save").Enabled);
 
 				byte[] saved = File.ReadAllBytes(file);
-				Assert.Equal(3 * 40 + extra.Length, saved.Length);
-				Assert.Equal(extra, saved.Skip(3 * 40));
+				Assert.Equal(3 * CRecord.size + extra.Length, saved.Length);
+				Assert.Equal(extra, saved.Skip(3 * CRecord.size));
 
 				// Opened again, the file gives the table back
 				w.call("unbindData");
@@ -163,8 +163,8 @@ namespace eWS2300.Tests
 			}
 
 			byte[] saved = File.ReadAllBytes(file);
-			Assert.Equal(20000 * 40, saved.Length);
-			Assert.Equal(30f, BitConverter.ToSingle(saved, 40 + 28));
+			Assert.Equal(20000 * CRecord.size, saved.Length);
+			Assert.Equal(30f, BitConverter.ToSingle(saved, CRecord.size + 28));
 		}
 
 		[Fact]

@@ -184,10 +184,16 @@ namespace eWS2300
 				saveFile();
 				// The callers close the window or read another file next, so the save must end
 				// first.
-				while (writeWorker.IsBusy)
-				{
-					Application.DoEvents();
-				}
+				waitFor(writeWorker);
+			}
+		}
+
+		// Keeps the window answering until the worker has completed
+		private static void waitFor(BackgroundWorker worker)
+		{
+			while (worker.IsBusy)
+			{
+				Application.DoEvents();
 			}
 		}
 
@@ -706,18 +712,12 @@ namespace eWS2300
 			}
 			if (writeWorker.IsBusy)
 			{
-				while (writeWorker.IsBusy)
-				{
-					Application.DoEvents();
-				}
+				waitFor(writeWorker);
 				bPromptToSave = false;
 			}
 			if (writeSelectionWorker.IsBusy)
 			{
-				while (writeSelectionWorker.IsBusy)
-				{
-					Application.DoEvents();
-				}
+				waitFor(writeSelectionWorker);
 				bPromptToSave = false;
 			}
 			if (addWorker.IsBusy)
